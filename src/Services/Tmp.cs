@@ -1,0 +1,1 @@
+namespace belreren { public class XtreamStream {} }
