@@ -1,1 +1,0 @@
-namespace belreren { public class XtreamStream {} }
