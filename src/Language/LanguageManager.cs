@@ -9,6 +9,8 @@ namespace belreren.Language
             ["categoryAll"] = "All",
             ["done"] = "done",
             ["schedulingRecOn"] = "Scheduled recording started",
+            ["recordingStartsAt"] = "Recording starts at",
+            ["recordingStopsAt"] = "Recording stops at",
         };
 
         /// <summary>The English text of the key; an unknown key returns the key.</summary>
