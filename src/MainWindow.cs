@@ -1,5 +1,5 @@
 using System;
-using System.Collections.Generic;
+using System.Collections.ObjectModel;
 using System.IO;
 using System.Text.Json;
 using System.Windows;
@@ -22,6 +22,7 @@ namespace belreren
             Height = 650;
             Content = MainFrame;
             Closing += (s, e) => ConfigMng.Instance.Save();
+            MainFrame.Navigate(new Pages.AccountsPage());
         }
 
         private static readonly string DataFolder = Directory.CreateDirectory(Path.Combine(
@@ -45,7 +46,7 @@ namespace belreren
             public bool IsDigitalClock { get; set; }
             public double PlaylistWidth { get; set; } = 350;
             public string RecordingLocation { get; set; }
-            public List<XtreamStream> Favorites { get; set; } = new List<XtreamStream>();
+            public ObservableCollection<XtreamStream> Favorites { get; set; } = new ObservableCollection<XtreamStream>();
 
             public void Save() => File.WriteAllText(FilePath, JsonSerializer.Serialize(this));
         }

@@ -19,13 +19,14 @@ namespace belreren.Tests
 
         public AccountServiceTests()
         {
-            Write("live/News/One.ts", 1);
-            Write("live/News/Two_archive.ts", 1);
-            Write("movie/Action/Alpha.mp4", 1);
-            Write("movie/Action/Bravo.mp4", 3);
-            Write("movie/Drama/Charlie.mkv", 2);
-            Write("series/Shows/Show/Ep1.mp4", 1);
-            Write("series/Shows/Show/Ep2.mp4", 1);
+            foreach (var (path, month) in new[] { ("live/News/One.ts", 1), ("live/News/Two_archive.ts", 1), ("movie/Action/Alpha.mp4", 1),
+                         ("movie/Action/Bravo.mp4", 3), ("movie/Drama/Charlie.mkv", 2), ("series/Shows/Show/Ep1.mp4", 1), ("series/Shows/Show/Ep2.mp4", 1) })
+            {
+                var file = Path.Combine(_folder, path);
+                Directory.CreateDirectory(Path.GetDirectoryName(file));
+                File.WriteAllText(file, path);
+                File.SetLastWriteTimeUtc(file, new DateTime(2026, month, 1));
+            }
             File.WriteAllText(Path.Combine(_folder, "epg.xml"),
                 "<tv><channel id=\"One\"><display-name>One</display-name></channel>" +
                 "<programme channel=\"One\" start=\"20261213200000 +0000\" stop=\"20261213210000 +0000\"><title>News</title></programme></tv>");
@@ -37,14 +38,6 @@ namespace belreren.Tests
             _panel = XtreamPanel.Panel.Start(_folder, port, "user", "pass");
             _account = new Account { Server = $"http://127.0.0.1:{port}", UserName = "user", Password = "pass", PanelPredefined = true };
             Service.CurrentAccount = _account;
-        }
-
-        private void Write(string path, int month)
-        {
-            var file = Path.Combine(_folder, path);
-            Directory.CreateDirectory(Path.GetDirectoryName(file));
-            File.WriteAllText(file, path);
-            File.SetLastWriteTimeUtc(file, new DateTime(2026, month, 1));
         }
 
         public void Dispose()
@@ -86,16 +79,14 @@ namespace belreren.Tests
             HomeNewsTask.Instance.HomeNewsChanged -= onNews;
             HomeNewsTask.Instance.HomeGenreChanged -= onGenre;
 
-            Assert.Equal(new[] { "News" }, _account.LiveStreamCategories.Select(c => c.CategoryName));
-            Assert.Equal(new[] { "Shows" }, _account.SeriesStreamCategories.Select(c => c.CategoryName));
+            Assert.Equal(("News", "Shows"), (_account.LiveStreamCategories.Single().CategoryName, _account.SeriesStreamCategories.Single().CategoryName));
             Assert.Equal(new[] { "One" }, _account.LiveZeroPlaylistStreams.Select(s => s.Name));
             Assert.Equal(new[] { "Two_archive" }, _account.LiveTimeshiftPlaylistStreams.Select(s => s.Name));
             Assert.Equal(new[] { "Alpha", "Bravo", "Charlie" }, _account.VodStreamsSorted.Select(s => s.Name));
             Assert.Equal(new[] { "Show" }, _account.SeriesStreamsSorted.Select(s => s.Name));
             Assert.Equal("One", _account.EpgChannels.Single().DisplayName);
             var programme = _account.EpgItuneItems.Single();
-            Assert.Equal(("One", "News"), (programme.ChannelId, programme.Title));
-            Assert.Equal(new DateTime(2026, 12, 13, 20, 0, 0, DateTimeKind.Utc), programme.Start.ToUniversalTime());
+            Assert.Equal(("One", "News", new DateTime(2026, 12, 13, 20, 0, 0)), (programme.ChannelId, programme.Title, programme.Start.ToUniversalTime()));
 
             Assert.Equal((2, 2), (news, genres));
             Assert.Equal("Bravo", HomeNewsTask.Instance.News.First().Name);

@@ -54,13 +54,11 @@ namespace belreren.Tests
                 Thread.Sleep(300);
                 var position = player.Position;
                 Thread.Sleep(500);
-                Assert.Equal(PlayerState.Paused, player.State);
-                Assert.Equal(position, player.Position);
+                Assert.Equal((PlayerState.Paused, position), (player.State, player.Position));
 
                 player.Play();
                 Thread.Sleep(800);
-                Assert.Equal(PlayerState.Playing, player.State);
-                Assert.True(player.Position > position);
+                Assert.True(player.State == PlayerState.Playing && player.Position > position);
             }
         }
 

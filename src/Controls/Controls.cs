@@ -1,14 +1,10 @@
 using System;
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Media;
-using System.Windows.Media.Animation;
-using belreren.Language;
 using belreren.Scheduling;
 
 namespace belreren.Controls.Clock
 {
-    /// <summary>Hours, Minutes and Seconds shown as a clock.</summary>
     public class DigitalClock : TextBlock
     {
         private int _hours, _minutes, _seconds;
@@ -23,15 +19,13 @@ namespace belreren.Controls.Clock
 
 namespace belreren.Controls.Notification
 {
-    /// <summary>Shows the bound NotificationMessage.</summary>
     public class PlayerNotifications : ContentControl
     {
     }
 
-    /// <summary>The keyboard shortcuts the player handles.</summary>
     public class KeyboardControl : TextBlock
     {
-        public KeyboardControl() => Text = LanguageManager.GetLanguageValue("keyboardShortcuts");
+        public KeyboardControl() => Text = "Space: play/pause\nF: fullscreen, Esc: leave it\nLeft/Right: seek 10 s\nUp/Down: volume\nM: mute\nEnter: open the selected row";
     }
 }
 
@@ -47,7 +41,6 @@ namespace belreren.Controls.Epg
     {
     }
 
-    /// <summary>Shows the bound EpgNotification.</summary>
     public class GuideView : ContentControl
     {
     }
@@ -60,13 +53,13 @@ namespace belreren.Controls.Schedule
     {
         private readonly TextBox _start = new TextBox { Text = DateTime.Now.AddMinutes(5).ToString("HH:mm") };
         private readonly TextBox _end = new TextBox { Text = DateTime.Now.AddMinutes(65).ToString("HH:mm") };
-        private readonly CheckBox _isEnd = new CheckBox { Content = LanguageManager.GetLanguageValue("recordingEnd") };
+        private readonly CheckBox _isEnd = new CheckBox { Content = "End (HH:mm)" };
 
         public RecordingSchedule()
         {
-            var add = new Button { Content = LanguageManager.GetLanguageValue("recordingSchedule") };
+            var add = new Button { Content = "Schedule" };
             add.Click += Add_Click;
-            foreach (var child in new UIElement[] { new TextBlock { Text = LanguageManager.GetLanguageValue("recordingStart") }, _start, _isEnd, _end, add })
+            foreach (var child in new UIElement[] { new TextBlock { Text = "Start (HH:mm)" }, _start, _isEnd, _end, add })
                 Children.Add(child);
         }
 
@@ -88,33 +81,6 @@ namespace belreren.Controls.Schedule
                 SchedulerService.Add(stopTime, ScheduleAction.Stop);
             }
             Visibility = Visibility.Collapsed;
-        }
-    }
-}
-
-namespace libthemes.Controls.Loaders
-{
-    /// <summary>IsActive shows a pulsing mark.</summary>
-    public class LoadingIndicator : Border
-    {
-        public LoadingIndicator()
-        {
-            Width = Height = 16;
-            CornerRadius = new CornerRadius(8);
-            Background = Brushes.Red;
-            Visibility = Visibility.Collapsed;
-        }
-
-        public bool IsActive
-        {
-            get => Visibility == Visibility.Visible;
-            set
-            {
-                Visibility = value ? Visibility.Visible : Visibility.Collapsed;
-                BeginAnimation(OpacityProperty, value
-                    ? new DoubleAnimation(1, 0.2, TimeSpan.FromSeconds(0.8)) { AutoReverse = true, RepeatBehavior = RepeatBehavior.Forever }
-                    : null);
-            }
         }
     }
 }

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Net.Http;
 using System.Windows;
 using System.Windows.Controls;
-using belreren.Language;
 using libmpv.Player;
 
 namespace belreren.Gui.Local
@@ -50,7 +49,7 @@ namespace belreren.Gui.Local
 
         public SubDownloader()
         {
-            var download = new Button { Content = LanguageManager.GetLanguageValue("download") };
+            var download = new Button { Content = "Download" };
             download.Click += Download_Click;
             Orientation = Orientation.Horizontal;
             Children.Add(_address);

@@ -11,6 +11,14 @@ namespace belreren.Language
             ["schedulingRecOn"] = "Scheduled recording started",
             ["recordingStartsAt"] = "Recording starts at",
             ["recordingStopsAt"] = "Recording stops at",
+            ["playerOnHold"] = "Player on hold",
+            ["playlistOff"] = "Playlist hidden",
+            ["playbackFinished"] = "Playback finished",
+            ["playing"] = "Playing",
+            ["paused"] = "Paused",
+            ["repeatOne"] = "Repeat one",
+            ["repeatAll"] = "Repeat all",
+            ["repeatOff"] = "Repeat off",
         };
 
         /// <summary>The English text of the key; an unknown key returns the key.</summary>

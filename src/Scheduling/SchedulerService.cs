@@ -7,17 +7,8 @@ namespace belreren.Scheduling
 {
     public enum ScheduleAction { Start, Stop }
 
-    public class ScheduleEntry
+    public record ScheduleEntry(DateTime Time, ScheduleAction Action)
     {
-        public ScheduleEntry(DateTime time, ScheduleAction action)
-        {
-            Time = time;
-            Action = action;
-        }
-
-        public DateTime Time { get; }
-        public ScheduleAction Action { get; }
-
         /// <summary>What comes next, when, and how long until then.</summary>
         public override string ToString()
         {
@@ -46,7 +37,6 @@ namespace belreren.Scheduling
             Arm();
         }
 
-        /// <summary>The earliest pending entry, or null.</summary>
         public static ScheduleEntry GetNextEntry()
         {
             lock (Pending)

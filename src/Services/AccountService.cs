@@ -17,23 +17,25 @@ namespace belreren
         public string CategoryId { get; set; }
         public string CategoryName { get; set; }
         public bool NoFilter { get; set; }
+
+        public override string ToString() => CategoryName;
     }
 
     /// <summary>A live channel, film, series or episode of the account.</summary>
     public class XtreamStream
     {
-        public int Num { get; set; }
         public string Name { get; set; }
         public string StreamId { get; set; }
         /// <summary>live, movie or series: the first part of its address.</summary>
         public string StreamType { get; set; }
         public bool IsSeries { get; set; }
-        public string StreamIcon { get; set; }
         public string EpgChannelId { get; set; }
         public long Added { get; set; }
         public string CategoryId { get; set; }
         public bool TvArchive { get; set; }
         public string ContainerExtension { get; set; }
+
+        public override string ToString() => Name;
     }
 
     public class EpgChannel
@@ -48,7 +50,8 @@ namespace belreren
         public DateTime Start { get; set; }
         public DateTime Stop { get; set; }
         public string Title { get; set; }
-        public string Description { get; set; }
+
+        public override string ToString() => $"{Start:HH:mm}-{Stop:HH:mm} {Title}";
     }
 
     public class Account
@@ -57,7 +60,7 @@ namespace belreren
         public string UserName { get; set; }
         public string Password { get; set; }
         public bool PanelPredefined { get; set; }
-        public StreamMode ChannelsMode { get; set; } = StreamMode.Main;
+        public StreamMode ChannelsMode { get; set; }
         public bool IsSortVod { get; set; }
         /// <summary>1: newest first; else by name.</summary>
         public int SortVodBy { get; set; }
@@ -68,19 +71,19 @@ namespace belreren
         public string MaxConnections { get; set; }
         public string ActiveConnections { get; set; }
 
-        public ObservableCollection<XtreamCategory> LiveStreamCategories { get; } = new ObservableCollection<XtreamCategory>();
-        public ObservableCollection<XtreamCategory> VodStreamCategories { get; } = new ObservableCollection<XtreamCategory>();
-        public ObservableCollection<XtreamCategory> SeriesStreamCategories { get; } = new ObservableCollection<XtreamCategory>();
-        public ObservableCollection<XtreamStream> LiveStreams { get; } = new ObservableCollection<XtreamStream>();
-        public ObservableCollection<XtreamStream> VodStreams { get; } = new ObservableCollection<XtreamStream>();
-        public ObservableCollection<XtreamStream> SeriesStreams { get; } = new ObservableCollection<XtreamStream>();
-        public ObservableCollection<XtreamStream> LiveZeroPlaylistStreams { get; } = new ObservableCollection<XtreamStream>();
-        public ObservableCollection<XtreamStream> LiveTimeshiftPlaylistStreams { get; } = new ObservableCollection<XtreamStream>();
-        public ObservableCollection<XtreamStream> LiveStreamsSorted { get; } = new ObservableCollection<XtreamStream>();
-        public ObservableCollection<XtreamStream> VodStreamsSorted { get; } = new ObservableCollection<XtreamStream>();
-        public ObservableCollection<XtreamStream> SeriesStreamsSorted { get; } = new ObservableCollection<XtreamStream>();
-        public ObservableCollection<EpgChannel> EpgChannels { get; } = new ObservableCollection<EpgChannel>();
-        public ObservableCollection<EpgProgramme> EpgItuneItems { get; } = new ObservableCollection<EpgProgramme>();
+        public ObservableCollection<XtreamCategory> LiveStreamCategories { get; } = new();
+        public ObservableCollection<XtreamCategory> VodStreamCategories { get; } = new();
+        public ObservableCollection<XtreamCategory> SeriesStreamCategories { get; } = new();
+        public ObservableCollection<XtreamStream> LiveStreams { get; } = new();
+        public ObservableCollection<XtreamStream> VodStreams { get; } = new();
+        public ObservableCollection<XtreamStream> SeriesStreams { get; } = new();
+        public ObservableCollection<XtreamStream> LiveZeroPlaylistStreams { get; } = new();
+        public ObservableCollection<XtreamStream> LiveTimeshiftPlaylistStreams { get; } = new();
+        public ObservableCollection<XtreamStream> LiveStreamsSorted { get; } = new();
+        public ObservableCollection<XtreamStream> VodStreamsSorted { get; } = new();
+        public ObservableCollection<XtreamStream> SeriesStreamsSorted { get; } = new();
+        public ObservableCollection<EpgChannel> EpgChannels { get; } = new();
+        public ObservableCollection<EpgProgramme> EpgItuneItems { get; } = new();
     }
 
     /// <summary>The current account's panel: Xtream player_api.php and xmltv.php over HTTP.</summary>
@@ -133,12 +136,10 @@ namespace belreren
             {
                 streams.Add(new XtreamStream
                 {
-                    Num = int.TryParse(Text(item, "num"), out var num) ? num : 0,
                     Name = Text(item, "name"),
                     StreamId = Text(item, type == "series" ? "series_id" : "stream_id"),
                     StreamType = type,
                     IsSeries = type == "series",
-                    StreamIcon = Text(item, type == "series" ? "cover" : "stream_icon"),
                     EpgChannelId = Text(item, "epg_channel_id"),
                     Added = long.TryParse(Text(item, type == "series" ? "last_modified" : "added"), out var added) ? added : 0,
                     CategoryId = Text(item, "category_id"),
@@ -158,7 +159,7 @@ namespace belreren
         public async Task LoadLiveStreamsAsync()
         {
             await LoadStreamsAsync("get_live_streams", "live", CurrentAccount.LiveStreams);
-            Fill(CurrentAccount.LiveStreamsSorted, CurrentAccount.LiveStreams.OrderBy(s => s.Num));
+            Fill(CurrentAccount.LiveStreamsSorted, CurrentAccount.LiveStreams.OrderBy(s => s.Name, StringComparer.CurrentCultureIgnoreCase));
         }
 
         public async Task LoadVodStreamsAsync()
@@ -206,15 +207,13 @@ namespace belreren
                 ChannelId = (string)p.Attribute("channel"),
                 Start = XmltvTime((string)p.Attribute("start")),
                 Stop = XmltvTime((string)p.Attribute("stop")),
-                Title = (string)p.Element("title"),
-                Description = (string)p.Element("desc")
+                Title = (string)p.Element("title")
             }));
         }
 
         private static DateTime XmltvTime(string time) =>
             DateTimeOffset.ParseExact(time.Length > 14 ? time.Insert(time.Length - 2, ":") : time + " +00:00", "yyyyMMddHHmmss zzz", CultureInfo.InvariantCulture).LocalDateTime;
 
-        /// <summary>The episodes of a series, from get_series_info.</summary>
         public async Task<List<XtreamStream>> LoadSeriesEpisodesAsync(XtreamStream series)
         {
             var info = await GetAsync(CurrentAccount, "get_series_info&series_id=" + Uri.EscapeDataString(series.StreamId));

@@ -12,8 +12,8 @@ namespace belreren.SimpleHomeTasks
         public event EventHandler HomeNewsChanged;
         public event EventHandler HomeGenreChanged;
 
-        public List<XtreamStream> News { get; private set; } = new List<XtreamStream>();
-        public List<string> Genres { get; private set; } = new List<string>();
+        public List<XtreamStream> News { get; private set; }
+        public List<string> Genres { get; private set; }
 
         public void Update(Account account)
         {
@@ -31,7 +31,6 @@ namespace belreren
     {
         public static GenreManager Instance { get; } = new GenreManager();
 
-        /// <summary>The VOD category names of the current account.</summary>
         public List<string> GetGenres() =>
             AccountService.Instance.CurrentAccount.VodStreamCategories.Select(c => c.CategoryName).ToList();
     }

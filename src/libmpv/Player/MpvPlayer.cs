@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
 using System.Runtime.InteropServices;
 using System.Text.Json;
 using System.Threading;
@@ -32,10 +34,9 @@ namespace libmpv.Player
         {
             _handle = mpv_create();
             if (wid != 0)
-                mpv_set_option_string(_handle, "wid", wid.ToString());
+                Set("wid", wid.ToString());
             else
-                mpv_set_option_string(_handle, "vo", "null");
-            mpv_set_option_string(_handle, "keep-open", "no");
+                Set("vo", "null");
             mpv_initialize(_handle);
             _eventThread = new Thread(EventLoop) { IsBackground = true, Name = "mpv events" };
             _eventThread.Start();
@@ -49,35 +50,27 @@ namespace libmpv.Player
         public string AudioTrack { get => Get("aid"); set => Set("aid", value); }
         public string SubtitleTrack { get => Get("sid"); set => Set("sid", value); }
 
-        public double Position
-        {
-            get => double.TryParse(Get("time-pos"), System.Globalization.CultureInfo.InvariantCulture, out var v) ? v : 0;
-            set => Command("seek", value.ToString(System.Globalization.CultureInfo.InvariantCulture), "absolute");
-        }
+        public double Position { get => Number("time-pos"); set => Command("seek", value.ToString(CultureInfo.InvariantCulture), "absolute"); }
 
-        public double Duration => double.TryParse(Get("duration"), System.Globalization.CultureInfo.InvariantCulture, out var v) ? v : 0;
+        public double Duration => Number("duration");
 
-        public int Volume { get => (int)double.Parse(Get("volume") ?? "0", System.Globalization.CultureInfo.InvariantCulture); set => Set("volume", value.ToString()); }
+        public int Volume { get => (int)Number("volume"); set => Set("volume", value.ToString()); }
         public bool Mute { get => Get("mute") == "yes"; set => Set("mute", value ? "yes" : "no"); }
 
         /// <summary>"-1" (the media's own), "16:9", "4:3", ...</summary>
-        public string Aspect { get => Get("video-aspect-override"); set => Set("video-aspect-override", value); }
+        public string Aspect { set => Set("video-aspect-override", value); }
 
         public int Contrast { set => Set("contrast", value.ToString()); }
         public int Brightness { set => Set("brightness", value.ToString()); }
         public int Saturation { set => Set("saturation", value.ToString()); }
         public int Hue { set => Set("hue", value.ToString()); }
 
-        /// <summary>Name -> description of each audio output device.</summary>
         public Dictionary<string, string> AudioDevices
         {
             get
             {
-                var devices = new Dictionary<string, string>();
                 using var json = JsonDocument.Parse(Get("audio-device-list") ?? "[]");
-                foreach (var device in json.RootElement.EnumerateArray())
-                    devices[device.GetProperty("name").GetString()] = device.GetProperty("description").GetString();
-                return devices;
+                return json.RootElement.EnumerateArray().ToDictionary(device => Text(device, "name"), device => Text(device, "description"));
             }
         }
 
@@ -92,8 +85,8 @@ namespace libmpv.Player
                 using var json = JsonDocument.Parse(Get("track-list") ?? "[]");
                 foreach (var track in json.RootElement.EnumerateArray())
                 {
-                    var type = track.GetProperty("type").GetString() switch { "video" => TrackType.Video, "audio" => TrackType.Audio, _ => TrackType.Subtitle };
-                    var id = track.GetProperty("id").GetInt64().ToString();
+                    var type = Text(track, "type") switch { "video" => TrackType.Video, "audio" => TrackType.Audio, _ => TrackType.Subtitle };
+                    var id = Text(track, "id");
                     var text = $"{id}: {Text(track, "title")} [{Text(track, "lang")}] {Text(track, "codec")}";
                     if (!list.TryGetValue(type, out var tracks))
                         list[type] = tracks = new Dictionary<string, string>();
@@ -109,8 +102,7 @@ namespace libmpv.Player
         public void Load(string address)
         {
             Command("loadfile", address);
-            Set("pause", "no");
-            State = PlayerState.Playing;
+            Play();
         }
 
         public void Play()
@@ -158,6 +150,8 @@ namespace libmpv.Player
                 }
             }
         }
+
+        private double Number(string name) => double.TryParse(Get(name), CultureInfo.InvariantCulture, out var value) ? value : 0;
 
         private string Get(string name)
         {
@@ -209,6 +203,5 @@ namespace libmpv.Player
         [DllImport(Lib)] private static extern int mpv_command(IntPtr ctx, IntPtr[] args);
         [DllImport(Lib)] private static extern IntPtr mpv_get_property_string(IntPtr ctx, [MarshalAs(UnmanagedType.LPUTF8Str)] string name);
         [DllImport(Lib)] private static extern int mpv_set_property_string(IntPtr ctx, [MarshalAs(UnmanagedType.LPUTF8Str)] string name, [MarshalAs(UnmanagedType.LPUTF8Str)] string data);
-        [DllImport(Lib)] private static extern int mpv_set_option_string(IntPtr ctx, [MarshalAs(UnmanagedType.LPUTF8Str)] string name, [MarshalAs(UnmanagedType.LPUTF8Str)] string data);
     }
 }

@@ -18,37 +18,34 @@ namespace libthemes.Interactivity
 
         public event EventHandler<EventArgs> DropInitiated;
 
-        private object _pressed, _dragged;
-
         private static void OnBehaviorChanged(DependencyObject element, DependencyPropertyChangedEventArgs e)
         {
             var list = (ItemsControl)element;
-            var behavior = (ItemsControlDragDropBehavior)e.NewValue;
+            object pressed = null, dragged = null;
             list.AllowDrop = true;
-            list.PreviewMouseLeftButtonDown += (s, a) => behavior._pressed = ItemAt(list, a.OriginalSource);
+            list.PreviewMouseLeftButtonDown += (s, a) => pressed = ItemAt(list, a.OriginalSource);
             list.PreviewMouseMove += (s, a) =>
             {
-                if (a.LeftButton != MouseButtonState.Pressed || behavior._pressed == null)
+                if (a.LeftButton != MouseButtonState.Pressed || pressed == null)
                     return;
-                behavior._dragged = behavior._pressed;
-                behavior._pressed = null;
-                DragDrop.DoDragDrop(list, behavior._dragged, DragDropEffects.Move);
-                behavior._dragged = null;
+                (dragged, pressed) = (pressed, null);
+                DragDrop.DoDragDrop(list, dragged, DragDropEffects.Move);
+                dragged = null;
             };
             list.Drop += (s, a) =>
             {
                 var target = ItemAt(list, a.OriginalSource);
-                if (list.ItemsSource is not IList items || behavior._dragged == null || target == null || target == behavior._dragged)
+                if (list.ItemsSource is not IList items || dragged == null || target == null || target == dragged)
                     return;
                 var index = items.IndexOf(target);
-                items.Remove(behavior._dragged);
-                items.Insert(index, behavior._dragged);
-                behavior.DropInitiated?.Invoke(behavior, EventArgs.Empty);
+                items.Remove(dragged);
+                items.Insert(index, dragged);
+                ((ItemsControlDragDropBehavior)e.NewValue).DropInitiated?.Invoke(e.NewValue, EventArgs.Empty);
             };
         }
 
         private static object ItemAt(ItemsControl list, object source) =>
-            source is DependencyObject element && ItemsControl.ContainerFromElement(list, element) is DependencyObject container
+            source is DependencyObject element && ItemsControl.ContainerFromElement(list, element) is { } container
                 ? list.ItemContainerGenerator.ItemFromContainer(container)
                 : null;
     }
