@@ -166,8 +166,7 @@ namespace belreren.Pages.VideoPlayer
             ResetPlayer();
             Buffering.IsActive = true;
             // A local file or address carries no stream type: its StreamId is the address itself.
-            _address = entry.StreamType == null ? entry.StreamId : AccountService.Instance.GetStreamUrl(entry);
-            var address = _address;
+            var address = _address = entry.StreamType == null ? entry.StreamId : AccountService.Instance.GetStreamUrl(entry);
             await Task.Run(() => _player.Load(address));
         }
 

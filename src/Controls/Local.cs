@@ -20,7 +20,6 @@ namespace belreren.Gui.Local
             _type = type;
             Index = index;
             Header = header;
-            IsChecked = index == currentIndex;
         }
 
         public static MpvPlayer Player { get; set; }
