@@ -61,8 +61,9 @@ namespace belreren.Pages.VideoPlayer
         private async void ReloadAccountButton_Click(object sender, RoutedEventArgs e)
         {
             var prefix = StringExtensions.EmptyWithTabReal;
+            var onHold = _player.State == PlayerState.Playing;
 
-            if (_player.State == PlayerState.Playing)
+            if (onHold)
             {
                 _player.Pause();
 
@@ -137,7 +138,7 @@ namespace belreren.Pages.VideoPlayer
 
             await AccountService.Instance.RefreshAccountInfoAsync(AccountService.Instance.CurrentAccount);
 
-            if (NotificationMessage.Contains(PlayerOnHoldString))
+            if (onHold && NotificationMessage.Contains(PlayerOnHoldString))
             {
                 _player.Play();
 
