@@ -119,7 +119,7 @@ namespace belreren.Pages.VideoPlayer
             }
             else
             {
-                var genres = GenreManager.Instance.GetGenres();
+                GenreManager.Instance.GetGenres();
 
                 AccountService.Instance.CurrentAccount.EpgChannels.Clear();
                 AccountService.Instance.CurrentAccount.EpgItuneItems.Clear();
@@ -142,7 +142,7 @@ namespace belreren.Pages.VideoPlayer
             {
                 _player.Play();
 
-                NotificationMessage = $"{prefix}{PlayerOnHoldString} ({belreren.Language.LanguageManager.GetLanguageValue("done")})";
+                NotificationMessage = $"{prefix}{PlayerOnHoldString} ({LanguageManager.GetLanguageValue("done")})";
 
                 return;
             }
@@ -1162,12 +1162,9 @@ namespace belreren.Pages.VideoPlayer
                     var currentTrack = _player.VideoTrack;
                     videoTracks.ForEachEnumerable(track =>
                     {
-                        string currentAudioTrackIndex = currentTrack;
-                        string formattedTrack = track.Key;
-                        string actualTrackIndex = track.Value;
-                        var item = new TrackItem(VideoTrackMenu, formattedTrack, actualTrackIndex, currentAudioTrackIndex, TrackType.Video);
+                        var item = new TrackItem(VideoTrackMenu, track.Key, track.Value, currentTrack, TrackType.Video);
                         VideoTrackMenu.Items.Add(item);
-                        item.IsChecked = item.Index == currentAudioTrackIndex;
+                        item.IsChecked = item.Index == currentTrack;
                     });
 
                     VideoTrackMenu.IsEnabled = true;
@@ -1178,12 +1175,9 @@ namespace belreren.Pages.VideoPlayer
                     var currentTrack = _player.AudioTrack;
                     audioTracks.ForEachEnumerable(track =>
                     {
-                        string currentAudioTrackIndex = currentTrack;
-                        string formattedTrack = track.Key;
-                        string actualTrackIndex = track.Value;
-                        var item = new TrackItem(AudioTrackMenu, formattedTrack, actualTrackIndex, currentAudioTrackIndex, TrackType.Audio);
+                        var item = new TrackItem(AudioTrackMenu, track.Key, track.Value, currentTrack, TrackType.Audio);
                         AudioTrackMenu.Items.Add(item);
-                        item.IsChecked = item.Index == currentAudioTrackIndex;
+                        item.IsChecked = item.Index == currentTrack;
                     });
 
                     AudioTrackMenu.IsEnabled = true;
@@ -1194,12 +1188,9 @@ namespace belreren.Pages.VideoPlayer
                     var currentTrack = _player.SubtitleTrack;
                     subTracks.ForEachEnumerable(track =>
                     {
-                        string currentAudioTrackIndex = currentTrack;
-                        string formattedTrack = track.Key;
-                        string actualTrackIndex = track.Value;
-                        var item = new TrackItem(SubTrackMenu, formattedTrack, actualTrackIndex, currentAudioTrackIndex, TrackType.Subtitle);
+                        var item = new TrackItem(SubTrackMenu, track.Key, track.Value, currentTrack, TrackType.Subtitle);
                         SubTrackMenu.Items.Add(item);
-                        item.IsChecked = item.Index == currentAudioTrackIndex;
+                        item.IsChecked = item.Index == currentTrack;
                     });
 
                     SubTrackMenu.IsEnabled = true;
@@ -1275,7 +1266,7 @@ namespace belreren.Pages.VideoPlayer
 
             RecStart.IsChecked = true;
             _player.StartRecording(MainWindow.ConfigMng.Instance.RecordingLocation.GetCaptureFilePath("SchedulerRec", "mp4"));
-            NotificationMessage = belreren.Language.LanguageManager.GetLanguageValue("schedulingRecOn");
+            NotificationMessage = LanguageManager.GetLanguageValue("schedulingRecOn");
 
             try
             {
