@@ -85,7 +85,7 @@ namespace belreren.Tests
             Assert.Equal(new[] { "Alpha", "Bravo", "Charlie" }, _account.VodStreamsSorted.Select(s => s.Name));
             Assert.Equal(new[] { "Show" }, _account.SeriesStreamsSorted.Select(s => s.Name));
             Assert.Equal("One", _account.EpgChannels.Single().DisplayName);
-            var programme = _account.EpgItuneItems.Single();
+            var programme = _account.EpgProgrammes.Single();
             Assert.Equal(("One", "News", new DateTime(2026, 12, 13, 20, 0, 0)), (programme.ChannelId, programme.Title, programme.Start.ToUniversalTime()));
 
             Assert.Equal((2, 2), (news, genres));

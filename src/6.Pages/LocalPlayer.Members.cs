@@ -31,7 +31,7 @@ namespace belreren.Pages.VideoPlayer
             public const string RecDir = "Recordings";
         }
 
-        private readonly DispatcherTimer _clockTtimer = new DispatcherTimer { Interval = TimeSpan.FromSeconds(1) };
+        private readonly DispatcherTimer _clockTimer = new DispatcherTimer { Interval = TimeSpan.FromSeconds(1) };
         private readonly DispatcherTimer _recTimer = new DispatcherTimer { Interval = TimeSpan.FromSeconds(1) };
         private readonly Storyboard _sbOpacityDown, _sbOpacityUpRightArrow;
         private readonly Duration _thicknessDuration = new Duration(TimeSpan.FromSeconds(0.3));
@@ -80,7 +80,7 @@ namespace belreren.Pages.VideoPlayer
             DataContext = this;
             _sbOpacityDown = GetStoryboardResource<Storyboard>("OpacityDownStoryboard");
             _sbOpacityUpRightArrow = GetStoryboardResource<Storyboard>("OpacityUpStoryboard");
-            _clockTtimer.Tick += (s, e) =>
+            _clockTimer.Tick += (s, e) =>
             {
                 var now = DateTime.Now;
                 DigClock.Hours = now.Hour;
@@ -129,7 +129,7 @@ namespace belreren.Pages.VideoPlayer
         {
             SchedulerService.SchedulingOn -= OnSchedulingOn;
             SchedulerService.SchedulingOff -= OnSchedulingOff;
-            _clockTtimer.Stop();
+            _clockTimer.Stop();
             _recTimer.Stop();
             _player?.Dispose();
         }
@@ -170,7 +170,7 @@ namespace belreren.Pages.VideoPlayer
             await Task.Run(() => _player.Load(address));
         }
 
-        private static EpgProgramme AiringNow(string channelId) => AccountService.Instance.CurrentAccount.EpgItuneItems
+        private static EpgProgramme AiringNow(string channelId) => AccountService.Instance.CurrentAccount.EpgProgrammes
             .FirstOrDefault(p => p.ChannelId == channelId && p.Start <= DateTime.Now && DateTime.Now < p.Stop);
 
         private void MoveCurrent(bool forward)
@@ -394,7 +394,7 @@ namespace belreren.Pages.VideoPlayer
 
         private void EpgButton_Click(object sender, RoutedEventArgs e)
         {
-            EpgViewInfo.ItemsSource = AccountService.Instance.CurrentAccount.EpgItuneItems.Where(p => p.ChannelId == CurrentEntry?.EpgChannelId).ToList();
+            EpgViewInfo.ItemsSource = AccountService.Instance.CurrentAccount.EpgProgrammes.Where(p => p.ChannelId == CurrentEntry?.EpgChannelId).ToList();
             Toggle(EpgViewInfo);
         }
 

@@ -43,13 +43,13 @@ namespace belreren.Pages.VideoPlayer
                 DigClock.Minutes = currentTime.Minute;
                 DigClock.Seconds = currentTime.Second;
 
-                _clockTtimer.Start();
+                _clockTimer.Start();
 
                 GetStoryboardResource<Storyboard>("OpacityUpStoryboard").Clone().Begin(DigClock);
             }
             else
             {
-                _clockTtimer.Stop();
+                _clockTimer.Stop();
 
                 GetStoryboardResource<Storyboard>("OpacityDownStoryboard").Clone().Begin(DigClock);
 
@@ -122,7 +122,7 @@ namespace belreren.Pages.VideoPlayer
                 GenreManager.Instance.GetGenres();
 
                 AccountService.Instance.CurrentAccount.EpgChannels.Clear();
-                AccountService.Instance.CurrentAccount.EpgItuneItems.Clear();
+                AccountService.Instance.CurrentAccount.EpgProgrammes.Clear();
             }
 
             AccountService.Instance.CurrentAccount.IsSortVod = isSortOrder;

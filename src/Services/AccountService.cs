@@ -83,7 +83,7 @@ namespace belreren
         public ObservableCollection<XtreamStream> VodStreamsSorted { get; } = new();
         public ObservableCollection<XtreamStream> SeriesStreamsSorted { get; } = new();
         public ObservableCollection<EpgChannel> EpgChannels { get; } = new();
-        public ObservableCollection<EpgProgramme> EpgItuneItems { get; } = new();
+        public ObservableCollection<EpgProgramme> EpgProgrammes { get; } = new();
     }
 
     /// <summary>The current account's panel: Xtream player_api.php and xmltv.php over HTTP.</summary>
@@ -202,7 +202,7 @@ namespace belreren
                 Id = (string)c.Attribute("id"),
                 DisplayName = (string)c.Element("display-name")
             }));
-            Fill(account.EpgItuneItems, xmltv.Elements("programme").Select(p => new EpgProgramme
+            Fill(account.EpgProgrammes, xmltv.Elements("programme").Select(p => new EpgProgramme
             {
                 ChannelId = (string)p.Attribute("channel"),
                 Start = XmltvTime((string)p.Attribute("start")),
