@@ -276,7 +276,7 @@ namespace belreren.Pages.VideoPlayer
                 return;
 
             _contentLoaded = true;
-            System.Uri resourceLocater = new System.Uri("/torvizo player;component/6.pages/localplayer.xaml", System.UriKind.Relative);
+            System.Uri resourceLocater = new System.Uri("/torvizo player;component/pages/videoplayer/localplayer.xaml", System.UriKind.Relative);
             System.Windows.Application.LoadComponent(this, resourceLocater);
         }
 
@@ -298,14 +298,14 @@ namespace belreren.Pages.VideoPlayer
             this.PlayerPage = ((belreren.Pages.VideoPlayer.LocalPlayer)(target));
 
             
-            #line 33 "..\..\..\6.Pages\LocalPlayer.xaml"
+            #line 33 "..\..\..\Pages\VideoPlayer\LocalPlayer.xaml"
             this.PlayerPage.PreviewKeyDown += new System.Windows.Input.KeyEventHandler(this.PlayerPage_PreviewKeyDown);
 
             
             #line default
             #line hidden
             
-            #line 38 "..\..\..\6.Pages\LocalPlayer.xaml"
+            #line 38 "..\..\..\Pages\VideoPlayer\LocalPlayer.xaml"
             this.PlayerPage.SizeChanged += new System.Windows.SizeChangedEventHandler(this.LocalPlayer_OnSizeChanged);
 
             
@@ -314,7 +314,7 @@ namespace belreren.Pages.VideoPlayer
             return;
             case 2:
             
-            #line 84 "..\..\..\6.Pages\LocalPlayer.xaml"
+            #line 84 "..\..\..\Pages\VideoPlayer\LocalPlayer.xaml"
             ((System.Windows.Controls.MenuItem)(target)).Click += new System.Windows.RoutedEventHandler(this.DClockMenu_Click);
 
             
@@ -323,7 +323,7 @@ namespace belreren.Pages.VideoPlayer
             return;
             case 3:
             
-            #line 88 "..\..\..\6.Pages\LocalPlayer.xaml"
+            #line 88 "..\..\..\Pages\VideoPlayer\LocalPlayer.xaml"
             ((System.Windows.Controls.MenuItem)(target)).Click += new System.Windows.RoutedEventHandler(this.DClockMenu_Click);
 
             
@@ -332,7 +332,7 @@ namespace belreren.Pages.VideoPlayer
             return;
             case 4:
             
-            #line 93 "..\..\..\6.Pages\LocalPlayer.xaml"
+            #line 93 "..\..\..\Pages\VideoPlayer\LocalPlayer.xaml"
             ((System.Windows.Controls.MenuItem)(target)).Click += new System.Windows.RoutedEventHandler(this.DClockMenu_Click);
 
             
@@ -341,7 +341,7 @@ namespace belreren.Pages.VideoPlayer
             return;
             case 5:
             
-            #line 97 "..\..\..\6.Pages\LocalPlayer.xaml"
+            #line 97 "..\..\..\Pages\VideoPlayer\LocalPlayer.xaml"
             ((System.Windows.Controls.MenuItem)(target)).Click += new System.Windows.RoutedEventHandler(this.DClockMenu_Click);
 
             
@@ -354,14 +354,14 @@ namespace belreren.Pages.VideoPlayer
             case 7:
             this.Videoview = ((libmpv.Host.VideoView)(target));
             
-            #line 116 "..\..\..\6.Pages\LocalPlayer.xaml"
+            #line 116 "..\..\..\Pages\VideoPlayer\LocalPlayer.xaml"
             this.Videoview.Loaded += new System.Windows.RoutedEventHandler(this.Player_Loaded);
 
             
             #line default
             #line hidden
             
-            #line 129 "..\..\..\6.Pages\LocalPlayer.xaml"
+            #line 129 "..\..\..\Pages\VideoPlayer\LocalPlayer.xaml"
             this.Videoview.PreviewKeyDown += new System.Windows.Input.KeyEventHandler(this.PlayerPage_PreviewKeyDown);
 
             
@@ -373,7 +373,7 @@ namespace belreren.Pages.VideoPlayer
             return;
             case 9:
             
-            #line 176 "..\..\..\6.Pages\LocalPlayer.xaml"
+            #line 176 "..\..\..\Pages\VideoPlayer\LocalPlayer.xaml"
             ((System.Windows.Controls.MenuItem)(target)).Click += new System.Windows.RoutedEventHandler(this.OpenFile_Click);
 
             
@@ -382,7 +382,7 @@ namespace belreren.Pages.VideoPlayer
             return;
             case 10:
             
-            #line 183 "..\..\..\6.Pages\LocalPlayer.xaml"
+            #line 183 "..\..\..\Pages\VideoPlayer\LocalPlayer.xaml"
             ((System.Windows.Controls.MenuItem)(target)).Click += new System.Windows.RoutedEventHandler(this.OpenClipboard_Click);
 
             
@@ -392,7 +392,7 @@ namespace belreren.Pages.VideoPlayer
             case 11:
             this.ItemCopyToClipboard = ((System.Windows.Controls.MenuItem)(target));
             
-            #line 193 "..\..\..\6.Pages\LocalPlayer.xaml"
+            #line 193 "..\..\..\Pages\VideoPlayer\LocalPlayer.xaml"
             this.ItemCopyToClipboard.Click += new System.Windows.RoutedEventHandler(this.CopyToClipboard_Click);
 
             
@@ -401,7 +401,7 @@ namespace belreren.Pages.VideoPlayer
             return;
             case 12:
             
-            #line 195 "..\..\..\6.Pages\LocalPlayer.xaml"
+            #line 195 "..\..\..\Pages\VideoPlayer\LocalPlayer.xaml"
             ((System.Windows.Controls.MenuItem)(target)).Click += new System.Windows.RoutedEventHandler(this.TogglePlay_Click);
 
             
@@ -410,7 +410,7 @@ namespace belreren.Pages.VideoPlayer
             return;
             case 13:
             
-            #line 201 "..\..\..\6.Pages\LocalPlayer.xaml"
+            #line 201 "..\..\..\Pages\VideoPlayer\LocalPlayer.xaml"
             ((System.Windows.Controls.MenuItem)(target)).Click += new System.Windows.RoutedEventHandler(this.StopButton_Click);
 
             
@@ -419,7 +419,7 @@ namespace belreren.Pages.VideoPlayer
             return;
             case 14:
             
-            #line 206 "..\..\..\6.Pages\LocalPlayer.xaml"
+            #line 206 "..\..\..\Pages\VideoPlayer\LocalPlayer.xaml"
             ((System.Windows.Controls.MenuItem)(target)).Click += new System.Windows.RoutedEventHandler(this.Fullscreen_Click);
 
             
@@ -428,7 +428,7 @@ namespace belreren.Pages.VideoPlayer
             return;
             case 15:
             
-            #line 211 "..\..\..\6.Pages\LocalPlayer.xaml"
+            #line 211 "..\..\..\Pages\VideoPlayer\LocalPlayer.xaml"
             ((System.Windows.Controls.MenuItem)(target)).Click += new System.Windows.RoutedEventHandler(this.OnTakeScreenshotClick);
 
             
@@ -440,7 +440,7 @@ namespace belreren.Pages.VideoPlayer
             return;
             case 17:
             
-            #line 219 "..\..\..\6.Pages\LocalPlayer.xaml"
+            #line 219 "..\..\..\Pages\VideoPlayer\LocalPlayer.xaml"
             ((System.Windows.Controls.MenuItem)(target)).Click += new System.Windows.RoutedEventHandler(this.AspectRatio_Click);
 
             
@@ -449,7 +449,7 @@ namespace belreren.Pages.VideoPlayer
             return;
             case 18:
             
-            #line 224 "..\..\..\6.Pages\LocalPlayer.xaml"
+            #line 224 "..\..\..\Pages\VideoPlayer\LocalPlayer.xaml"
             ((System.Windows.Controls.MenuItem)(target)).Click += new System.Windows.RoutedEventHandler(this.AspectRatio_Click);
 
             
@@ -458,7 +458,7 @@ namespace belreren.Pages.VideoPlayer
             return;
             case 19:
             
-            #line 229 "..\..\..\6.Pages\LocalPlayer.xaml"
+            #line 229 "..\..\..\Pages\VideoPlayer\LocalPlayer.xaml"
             ((System.Windows.Controls.MenuItem)(target)).Click += new System.Windows.RoutedEventHandler(this.AspectRatio_Click);
 
             
@@ -467,7 +467,7 @@ namespace belreren.Pages.VideoPlayer
             return;
             case 20:
             
-            #line 234 "..\..\..\6.Pages\LocalPlayer.xaml"
+            #line 234 "..\..\..\Pages\VideoPlayer\LocalPlayer.xaml"
             ((System.Windows.Controls.MenuItem)(target)).Click += new System.Windows.RoutedEventHandler(this.AspectRatio_Click);
 
             
@@ -476,7 +476,7 @@ namespace belreren.Pages.VideoPlayer
             return;
             case 21:
             
-            #line 237 "..\..\..\6.Pages\LocalPlayer.xaml"
+            #line 237 "..\..\..\Pages\VideoPlayer\LocalPlayer.xaml"
             ((System.Windows.Controls.MenuItem)(target)).Click += new System.Windows.RoutedEventHandler(this.AspectRatio_Click);
 
             
@@ -485,7 +485,7 @@ namespace belreren.Pages.VideoPlayer
             return;
             case 22:
             
-            #line 242 "..\..\..\6.Pages\LocalPlayer.xaml"
+            #line 242 "..\..\..\Pages\VideoPlayer\LocalPlayer.xaml"
             ((System.Windows.Controls.MenuItem)(target)).Click += new System.Windows.RoutedEventHandler(this.AspectRatio_Click);
 
             
@@ -494,7 +494,7 @@ namespace belreren.Pages.VideoPlayer
             return;
             case 23:
             
-            #line 245 "..\..\..\6.Pages\LocalPlayer.xaml"
+            #line 245 "..\..\..\Pages\VideoPlayer\LocalPlayer.xaml"
             ((System.Windows.Controls.MenuItem)(target)).Click += new System.Windows.RoutedEventHandler(this.AspectRatio_Click);
 
             
@@ -503,7 +503,7 @@ namespace belreren.Pages.VideoPlayer
             return;
             case 24:
             
-            #line 250 "..\..\..\6.Pages\LocalPlayer.xaml"
+            #line 250 "..\..\..\Pages\VideoPlayer\LocalPlayer.xaml"
             ((System.Windows.Controls.MenuItem)(target)).Click += new System.Windows.RoutedEventHandler(this.AspectRatio_Click);
 
             
@@ -512,7 +512,7 @@ namespace belreren.Pages.VideoPlayer
             return;
             case 25:
             
-            #line 253 "..\..\..\6.Pages\LocalPlayer.xaml"
+            #line 253 "..\..\..\Pages\VideoPlayer\LocalPlayer.xaml"
             ((System.Windows.Controls.MenuItem)(target)).Click += new System.Windows.RoutedEventHandler(this.AspectRatio_Click);
 
             
@@ -521,7 +521,7 @@ namespace belreren.Pages.VideoPlayer
             return;
             case 26:
             
-            #line 258 "..\..\..\6.Pages\LocalPlayer.xaml"
+            #line 258 "..\..\..\Pages\VideoPlayer\LocalPlayer.xaml"
             ((System.Windows.Controls.MenuItem)(target)).Click += new System.Windows.RoutedEventHandler(this.AspectRatio_Click);
 
             
@@ -530,7 +530,7 @@ namespace belreren.Pages.VideoPlayer
             return;
             case 27:
             
-            #line 262 "..\..\..\6.Pages\LocalPlayer.xaml"
+            #line 262 "..\..\..\Pages\VideoPlayer\LocalPlayer.xaml"
             ((System.Windows.Controls.MenuItem)(target)).Click += new System.Windows.RoutedEventHandler(this.CycleAspectRatio_Click);
 
             
@@ -543,7 +543,7 @@ namespace belreren.Pages.VideoPlayer
             case 29:
             this.RecStart = ((System.Windows.Controls.MenuItem)(target));
             
-            #line 266 "..\..\..\6.Pages\LocalPlayer.xaml"
+            #line 266 "..\..\..\Pages\VideoPlayer\LocalPlayer.xaml"
             this.RecStart.Click += new System.Windows.RoutedEventHandler(this.RecordingStart_Click);
 
             
@@ -552,7 +552,7 @@ namespace belreren.Pages.VideoPlayer
             return;
             case 30:
             
-            #line 271 "..\..\..\6.Pages\LocalPlayer.xaml"
+            #line 271 "..\..\..\Pages\VideoPlayer\LocalPlayer.xaml"
             ((System.Windows.Controls.MenuItem)(target)).Click += new System.Windows.RoutedEventHandler(this.RecordingStop_Click);
 
             
@@ -570,7 +570,7 @@ namespace belreren.Pages.VideoPlayer
             return;
             case 34:
             
-            #line 289 "..\..\..\6.Pages\LocalPlayer.xaml"
+            #line 289 "..\..\..\Pages\VideoPlayer\LocalPlayer.xaml"
             ((System.Windows.Controls.MenuItem)(target)).Click += new System.Windows.RoutedEventHandler(this.OnOpenSubtitleClick);
 
             
@@ -582,7 +582,7 @@ namespace belreren.Pages.VideoPlayer
             return;
             case 36:
             
-            #line 292 "..\..\..\6.Pages\LocalPlayer.xaml"
+            #line 292 "..\..\..\Pages\VideoPlayer\LocalPlayer.xaml"
             ((System.Windows.Controls.MenuItem)(target)).Click += new System.Windows.RoutedEventHandler(this.UserInfoButton_Click);
 
             
@@ -591,7 +591,7 @@ namespace belreren.Pages.VideoPlayer
             return;
             case 37:
             
-            #line 297 "..\..\..\6.Pages\LocalPlayer.xaml"
+            #line 297 "..\..\..\Pages\VideoPlayer\LocalPlayer.xaml"
             ((System.Windows.Controls.MenuItem)(target)).Click += new System.Windows.RoutedEventHandler(this.FileStreamInfo_Click);
 
             
@@ -600,7 +600,7 @@ namespace belreren.Pages.VideoPlayer
             return;
             case 38:
             
-            #line 302 "..\..\..\6.Pages\LocalPlayer.xaml"
+            #line 302 "..\..\..\Pages\VideoPlayer\LocalPlayer.xaml"
             ((System.Windows.Controls.MenuItem)(target)).Click += new System.Windows.RoutedEventHandler(this.PlaylistButton_Click);
 
             
@@ -609,7 +609,7 @@ namespace belreren.Pages.VideoPlayer
             return;
             case 39:
             
-            #line 307 "..\..\..\6.Pages\LocalPlayer.xaml"
+            #line 307 "..\..\..\Pages\VideoPlayer\LocalPlayer.xaml"
             ((System.Windows.Controls.MenuItem)(target)).Click += new System.Windows.RoutedEventHandler(this.DigitalClockButton_Click);
 
             
@@ -619,7 +619,7 @@ namespace belreren.Pages.VideoPlayer
             case 40:
             this.ItemSubDownload = ((System.Windows.Controls.MenuItem)(target));
             
-            #line 311 "..\..\..\6.Pages\LocalPlayer.xaml"
+            #line 311 "..\..\..\Pages\VideoPlayer\LocalPlayer.xaml"
             this.ItemSubDownload.Click += new System.Windows.RoutedEventHandler(this.SubDownload_Click);
 
             
@@ -628,7 +628,7 @@ namespace belreren.Pages.VideoPlayer
             return;
             case 41:
             
-            #line 316 "..\..\..\6.Pages\LocalPlayer.xaml"
+            #line 316 "..\..\..\Pages\VideoPlayer\LocalPlayer.xaml"
             ((System.Windows.Controls.MenuItem)(target)).Click += new System.Windows.RoutedEventHandler(this.InfoKeyboardControl_Click);
 
             
@@ -637,7 +637,7 @@ namespace belreren.Pages.VideoPlayer
             return;
             case 42:
             
-            #line 321 "..\..\..\6.Pages\LocalPlayer.xaml"
+            #line 321 "..\..\..\Pages\VideoPlayer\LocalPlayer.xaml"
             ((System.Windows.Controls.MenuItem)(target)).Click += new System.Windows.RoutedEventHandler(this.BackAccounts_Click);
 
             
@@ -650,7 +650,7 @@ namespace belreren.Pages.VideoPlayer
             case 44:
             this.BackGrid = ((System.Windows.Controls.Grid)(target));
             
-            #line 331 "..\..\..\6.Pages\LocalPlayer.xaml"
+            #line 331 "..\..\..\Pages\VideoPlayer\LocalPlayer.xaml"
             this.BackGrid.MouseLeftButtonDown += new System.Windows.Input.MouseButtonEventHandler(this.BackGrid_MouseLeftButtonDown);
 
             
@@ -666,7 +666,7 @@ namespace belreren.Pages.VideoPlayer
             case 47:
             this.EpgButton = ((System.Windows.Controls.Button)(target));
             
-            #line 338 "..\..\..\6.Pages\LocalPlayer.xaml"
+            #line 338 "..\..\..\Pages\VideoPlayer\LocalPlayer.xaml"
             this.EpgButton.Click += new System.Windows.RoutedEventHandler(this.EpgButton_Click);
 
             
@@ -676,7 +676,7 @@ namespace belreren.Pages.VideoPlayer
             case 48:
             this.BorderShowList = ((System.Windows.Controls.Border)(target));
             
-            #line 358 "..\..\..\6.Pages\LocalPlayer.xaml"
+            #line 358 "..\..\..\Pages\VideoPlayer\LocalPlayer.xaml"
             this.BorderShowList.MouseLeftButtonDown += new System.Windows.Input.MouseButtonEventHandler(this.BorderShowList_MouseDown);
 
             
@@ -692,7 +692,7 @@ namespace belreren.Pages.VideoPlayer
             case 51:
             this.HideSideBar = ((System.Windows.Controls.Button)(target));
             
-            #line 374 "..\..\..\6.Pages\LocalPlayer.xaml"
+            #line 374 "..\..\..\Pages\VideoPlayer\LocalPlayer.xaml"
             this.HideSideBar.Click += new System.Windows.RoutedEventHandler(this.HidePlaylist_Click);
 
             
@@ -708,7 +708,7 @@ namespace belreren.Pages.VideoPlayer
             case 54:
             this.ReloadAccountButton = ((System.Windows.Controls.Button)(target));
             
-            #line 398 "..\..\..\6.Pages\LocalPlayer.xaml"
+            #line 398 "..\..\..\Pages\VideoPlayer\LocalPlayer.xaml"
             this.ReloadAccountButton.Click += new System.Windows.RoutedEventHandler(this.ReloadAccountButton_Click);
 
             
@@ -724,7 +724,7 @@ namespace belreren.Pages.VideoPlayer
             case 57:
             this.BackLiveCategory = ((System.Windows.Controls.Button)(target));
             
-            #line 405 "..\..\..\6.Pages\LocalPlayer.xaml"
+            #line 405 "..\..\..\Pages\VideoPlayer\LocalPlayer.xaml"
             this.BackLiveCategory.Click += new System.Windows.RoutedEventHandler(this.BackCategory_Click);
 
             
@@ -736,7 +736,7 @@ namespace belreren.Pages.VideoPlayer
             return;
             case 59:
             
-            #line 470 "..\..\..\6.Pages\LocalPlayer.xaml"
+            #line 470 "..\..\..\Pages\VideoPlayer\LocalPlayer.xaml"
             ((System.Windows.Controls.MenuItem)(target)).Click += new System.Windows.RoutedEventHandler(this.OpenFile_Click);
 
             
@@ -745,7 +745,7 @@ namespace belreren.Pages.VideoPlayer
             return;
             case 60:
             
-            #line 475 "..\..\..\6.Pages\LocalPlayer.xaml"
+            #line 475 "..\..\..\Pages\VideoPlayer\LocalPlayer.xaml"
             ((System.Windows.Controls.MenuItem)(target)).Click += new System.Windows.RoutedEventHandler(this.AddFavorite_OnClick);
 
             
@@ -754,7 +754,7 @@ namespace belreren.Pages.VideoPlayer
             return;
             case 61:
             
-            #line 480 "..\..\..\6.Pages\LocalPlayer.xaml"
+            #line 480 "..\..\..\Pages\VideoPlayer\LocalPlayer.xaml"
             ((System.Windows.Controls.MenuItem)(target)).Click += new System.Windows.RoutedEventHandler(this.DeleteItem_OnClick);
 
             
@@ -763,7 +763,7 @@ namespace belreren.Pages.VideoPlayer
             return;
             case 62:
             
-            #line 485 "..\..\..\6.Pages\LocalPlayer.xaml"
+            #line 485 "..\..\..\Pages\VideoPlayer\LocalPlayer.xaml"
             ((System.Windows.Controls.MenuItem)(target)).Click += new System.Windows.RoutedEventHandler(this.DeleteAllItem_OnClick);
 
             
@@ -776,7 +776,7 @@ namespace belreren.Pages.VideoPlayer
             case 64:
             this.BackVodCategory = ((System.Windows.Controls.Button)(target));
             
-            #line 493 "..\..\..\6.Pages\LocalPlayer.xaml"
+            #line 493 "..\..\..\Pages\VideoPlayer\LocalPlayer.xaml"
             this.BackVodCategory.Click += new System.Windows.RoutedEventHandler(this.BackCategory_Click);
 
             
@@ -792,7 +792,7 @@ namespace belreren.Pages.VideoPlayer
             case 67:
             this.BackSeriesCategory = ((System.Windows.Controls.Button)(target));
             
-            #line 541 "..\..\..\6.Pages\LocalPlayer.xaml"
+            #line 541 "..\..\..\Pages\VideoPlayer\LocalPlayer.xaml"
             this.BackSeriesCategory.Click += new System.Windows.RoutedEventHandler(this.BackCategory_Click);
 
             
@@ -810,7 +810,7 @@ namespace belreren.Pages.VideoPlayer
             return;
             case 71:
             
-            #line 625 "..\..\..\6.Pages\LocalPlayer.xaml"
+            #line 625 "..\..\..\Pages\VideoPlayer\LocalPlayer.xaml"
             ((System.Windows.Controls.MenuItem)(target)).Click += new System.Windows.RoutedEventHandler(this.RemoveFavorite_OnClick);
 
             
@@ -819,7 +819,7 @@ namespace belreren.Pages.VideoPlayer
             return;
             case 72:
             
-            #line 633 "..\..\..\6.Pages\LocalPlayer.xaml"
+            #line 633 "..\..\..\Pages\VideoPlayer\LocalPlayer.xaml"
             ((libthemes.Interactivity.ItemsControlDragDropBehavior)(target)).DropInitiated += new System.EventHandler<System.EventArgs>(this.FavoriteDragDropBehavior_OnDropInitiated);
 
             
@@ -835,7 +835,7 @@ namespace belreren.Pages.VideoPlayer
             case 75:
             this.BottomBar = ((System.Windows.Controls.Grid)(target));
             
-            #line 666 "..\..\..\6.Pages\LocalPlayer.xaml"
+            #line 666 "..\..\..\Pages\VideoPlayer\LocalPlayer.xaml"
             this.BottomBar.PreviewMouseDown += new System.Windows.Input.MouseButtonEventHandler(this.UIElement_OnPreviewMouseDown);
 
             
@@ -845,14 +845,14 @@ namespace belreren.Pages.VideoPlayer
             case 76:
             this.VideoSlider = ((System.Windows.Controls.Slider)(target));
             
-            #line 678 "..\..\..\6.Pages\LocalPlayer.xaml"
+            #line 678 "..\..\..\Pages\VideoPlayer\LocalPlayer.xaml"
             this.VideoSlider.PreviewMouseDown += new System.Windows.Input.MouseButtonEventHandler(this.VideoSlider_PreviewMouseDown);
 
             
             #line default
             #line hidden
             
-            #line 679 "..\..\..\6.Pages\LocalPlayer.xaml"
+            #line 679 "..\..\..\Pages\VideoPlayer\LocalPlayer.xaml"
             this.VideoSlider.PreviewMouseUp += new System.Windows.Input.MouseButtonEventHandler(this.VideoSlider_PreviewMouseUp);
 
             
@@ -861,7 +861,7 @@ namespace belreren.Pages.VideoPlayer
             return;
             case 77:
             
-            #line 697 "..\..\..\6.Pages\LocalPlayer.xaml"
+            #line 697 "..\..\..\Pages\VideoPlayer\LocalPlayer.xaml"
             ((System.Windows.Controls.Grid)(target)).PreviewMouseDown += new System.Windows.Input.MouseButtonEventHandler(this.UIElement_OnPreviewMouseDown);
 
             
@@ -871,7 +871,7 @@ namespace belreren.Pages.VideoPlayer
             case 78:
             this.MuteButton = ((System.Windows.Controls.Button)(target));
             
-            #line 709 "..\..\..\6.Pages\LocalPlayer.xaml"
+            #line 709 "..\..\..\Pages\VideoPlayer\LocalPlayer.xaml"
             this.MuteButton.Click += new System.Windows.RoutedEventHandler(this.ToggleMute_Click);
 
             
@@ -887,7 +887,7 @@ namespace belreren.Pages.VideoPlayer
             case 81:
             this.PreviousButton = ((System.Windows.Controls.Button)(target));
             
-            #line 739 "..\..\..\6.Pages\LocalPlayer.xaml"
+            #line 739 "..\..\..\Pages\VideoPlayer\LocalPlayer.xaml"
             this.PreviousButton.Click += new System.Windows.RoutedEventHandler(this.PreviousButton_Click);
 
             
@@ -897,7 +897,7 @@ namespace belreren.Pages.VideoPlayer
             case 82:
             this.TogglePlay = ((System.Windows.Controls.Button)(target));
             
-            #line 747 "..\..\..\6.Pages\LocalPlayer.xaml"
+            #line 747 "..\..\..\Pages\VideoPlayer\LocalPlayer.xaml"
             this.TogglePlay.Click += new System.Windows.RoutedEventHandler(this.TogglePlay_Click);
 
             
@@ -907,7 +907,7 @@ namespace belreren.Pages.VideoPlayer
             case 83:
             this.NextButton = ((System.Windows.Controls.Button)(target));
             
-            #line 751 "..\..\..\6.Pages\LocalPlayer.xaml"
+            #line 751 "..\..\..\Pages\VideoPlayer\LocalPlayer.xaml"
             this.NextButton.Click += new System.Windows.RoutedEventHandler(this.NextButton_Click);
 
             
@@ -917,7 +917,7 @@ namespace belreren.Pages.VideoPlayer
             case 84:
             this.StopButton = ((System.Windows.Controls.Button)(target));
             
-            #line 755 "..\..\..\6.Pages\LocalPlayer.xaml"
+            #line 755 "..\..\..\Pages\VideoPlayer\LocalPlayer.xaml"
             this.StopButton.Click += new System.Windows.RoutedEventHandler(this.StopButton_Click);
 
             
@@ -927,7 +927,7 @@ namespace belreren.Pages.VideoPlayer
             case 85:
             this.TimeTableButton = ((System.Windows.Controls.Button)(target));
             
-            #line 759 "..\..\..\6.Pages\LocalPlayer.xaml"
+            #line 759 "..\..\..\Pages\VideoPlayer\LocalPlayer.xaml"
             this.TimeTableButton.Click += new System.Windows.RoutedEventHandler(this.TimeTableButton_Click);
 
             
@@ -937,7 +937,7 @@ namespace belreren.Pages.VideoPlayer
             case 86:
             this.RepeatButton = ((System.Windows.Controls.Button)(target));
             
-            #line 762 "..\..\..\6.Pages\LocalPlayer.xaml"
+            #line 762 "..\..\..\Pages\VideoPlayer\LocalPlayer.xaml"
             this.RepeatButton.Click += new System.Windows.RoutedEventHandler(this.RepeatButton_Click);
 
             
@@ -950,7 +950,7 @@ namespace belreren.Pages.VideoPlayer
             case 88:
             this.RecButton = ((System.Windows.Controls.Button)(target));
             
-            #line 771 "..\..\..\6.Pages\LocalPlayer.xaml"
+            #line 771 "..\..\..\Pages\VideoPlayer\LocalPlayer.xaml"
             this.RecButton.Click += new System.Windows.RoutedEventHandler(this.RecStart_Click);
 
             
@@ -963,7 +963,7 @@ namespace belreren.Pages.VideoPlayer
             case 90:
             this.EqualizerButton = ((System.Windows.Controls.Button)(target));
             
-            #line 774 "..\..\..\6.Pages\LocalPlayer.xaml"
+            #line 774 "..\..\..\Pages\VideoPlayer\LocalPlayer.xaml"
             this.EqualizerButton.Click += new System.Windows.RoutedEventHandler(this.EqualizerButton_OnClick);
 
             
@@ -976,7 +976,7 @@ namespace belreren.Pages.VideoPlayer
             case 92:
             this.ContrastSlider = ((System.Windows.Controls.Slider)(target));
             
-            #line 780 "..\..\..\6.Pages\LocalPlayer.xaml"
+            #line 780 "..\..\..\Pages\VideoPlayer\LocalPlayer.xaml"
             this.ContrastSlider.ValueChanged += new System.Windows.RoutedPropertyChangedEventHandler<double>(this.ContrastSlider_OnValueChanged);
 
             
@@ -985,7 +985,7 @@ namespace belreren.Pages.VideoPlayer
             return;
             case 93:
             
-            #line 789 "..\..\..\6.Pages\LocalPlayer.xaml"
+            #line 789 "..\..\..\Pages\VideoPlayer\LocalPlayer.xaml"
             ((System.Windows.Controls.Button)(target)).Click += new System.Windows.RoutedEventHandler(this.ContrastButton_OnClick);
 
             
@@ -995,7 +995,7 @@ namespace belreren.Pages.VideoPlayer
             case 94:
             this.BrightnessSlider = ((System.Windows.Controls.Slider)(target));
             
-            #line 796 "..\..\..\6.Pages\LocalPlayer.xaml"
+            #line 796 "..\..\..\Pages\VideoPlayer\LocalPlayer.xaml"
             this.BrightnessSlider.ValueChanged += new System.Windows.RoutedPropertyChangedEventHandler<double>(this.BrightnessSlider_OnValueChanged);
 
             
@@ -1004,7 +1004,7 @@ namespace belreren.Pages.VideoPlayer
             return;
             case 95:
             
-            #line 805 "..\..\..\6.Pages\LocalPlayer.xaml"
+            #line 805 "..\..\..\Pages\VideoPlayer\LocalPlayer.xaml"
             ((System.Windows.Controls.Button)(target)).Click += new System.Windows.RoutedEventHandler(this.BrightnessButton_OnClick);
 
             
@@ -1014,7 +1014,7 @@ namespace belreren.Pages.VideoPlayer
             case 96:
             this.SaturationSlider = ((System.Windows.Controls.Slider)(target));
             
-            #line 812 "..\..\..\6.Pages\LocalPlayer.xaml"
+            #line 812 "..\..\..\Pages\VideoPlayer\LocalPlayer.xaml"
             this.SaturationSlider.ValueChanged += new System.Windows.RoutedPropertyChangedEventHandler<double>(this.SaturationSlider_OnValueChanged);
 
             
@@ -1023,7 +1023,7 @@ namespace belreren.Pages.VideoPlayer
             return;
             case 97:
             
-            #line 821 "..\..\..\6.Pages\LocalPlayer.xaml"
+            #line 821 "..\..\..\Pages\VideoPlayer\LocalPlayer.xaml"
             ((System.Windows.Controls.Button)(target)).Click += new System.Windows.RoutedEventHandler(this.SaturationButton_OnClick);
 
             
@@ -1033,7 +1033,7 @@ namespace belreren.Pages.VideoPlayer
             case 98:
             this.HueSlider = ((System.Windows.Controls.Slider)(target));
             
-            #line 828 "..\..\..\6.Pages\LocalPlayer.xaml"
+            #line 828 "..\..\..\Pages\VideoPlayer\LocalPlayer.xaml"
             this.HueSlider.ValueChanged += new System.Windows.RoutedPropertyChangedEventHandler<double>(this.HueSlider_OnValueChanged);
 
             
@@ -1042,7 +1042,7 @@ namespace belreren.Pages.VideoPlayer
             return;
             case 99:
             
-            #line 837 "..\..\..\6.Pages\LocalPlayer.xaml"
+            #line 837 "..\..\..\Pages\VideoPlayer\LocalPlayer.xaml"
             ((System.Windows.Controls.Button)(target)).Click += new System.Windows.RoutedEventHandler(this.HueButton_OnClick);
 
             
@@ -1052,7 +1052,7 @@ namespace belreren.Pages.VideoPlayer
             case 100:
             this.AlwaysTopIcon = ((System.Windows.Controls.Button)(target));
             
-            #line 847 "..\..\..\6.Pages\LocalPlayer.xaml"
+            #line 847 "..\..\..\Pages\VideoPlayer\LocalPlayer.xaml"
             this.AlwaysTopIcon.Click += new System.Windows.RoutedEventHandler(this.AlwaysTopIcon_Click);
 
             
@@ -1062,7 +1062,7 @@ namespace belreren.Pages.VideoPlayer
             case 101:
             this.FullscreenButton = ((System.Windows.Controls.Button)(target));
             
-            #line 853 "..\..\..\6.Pages\LocalPlayer.xaml"
+            #line 853 "..\..\..\Pages\VideoPlayer\LocalPlayer.xaml"
             this.FullscreenButton.Click += new System.Windows.RoutedEventHandler(this.Fullscreen_Click);
 
             
@@ -1072,21 +1072,21 @@ namespace belreren.Pages.VideoPlayer
             case 102:
             this.GridResizeGrip = ((System.Windows.Controls.Grid)(target));
             
-            #line 907 "..\..\..\6.Pages\LocalPlayer.xaml"
+            #line 907 "..\..\..\Pages\VideoPlayer\LocalPlayer.xaml"
             this.GridResizeGrip.MouseLeftButtonDown += new System.Windows.Input.MouseButtonEventHandler(this.GridResizeGrip_OnMouseLeftButtonDown);
 
             
             #line default
             #line hidden
             
-            #line 908 "..\..\..\6.Pages\LocalPlayer.xaml"
+            #line 908 "..\..\..\Pages\VideoPlayer\LocalPlayer.xaml"
             this.GridResizeGrip.MouseLeftButtonUp += new System.Windows.Input.MouseButtonEventHandler(this.GridResizeGrip_OnMouseLeftButtonUp);
 
             
             #line default
             #line hidden
             
-            #line 909 "..\..\..\6.Pages\LocalPlayer.xaml"
+            #line 909 "..\..\..\Pages\VideoPlayer\LocalPlayer.xaml"
             this.GridResizeGrip.MouseMove += new System.Windows.Input.MouseEventHandler(this.GridResizeGrip_OnMouseMove);
 
             
